@@ -4,6 +4,13 @@ using UnityEngine.Advertisements;
 using GoogleMobileAds;
 using GoogleMobileAds.Api;
 
+public enum MyCarPos
+{
+	Left,
+	Center,
+	Right,
+}
+
 /// <summary>
 /// The player car: detects hits, coins and cubes, drives the live score and loads an interstitial
 /// on some runs.

@@ -1,6 +1,12 @@
 using UnityEngine;
 using DG.Tweening;
 
+public enum PostPos
+{
+	Left,
+	Right,
+}
+
 /// <summary>
 /// A roadside post that slides along its local axis and returns to the left or right pool once past
 /// the camera.
