@@ -15,7 +15,8 @@ namespace Example
 			Host.Start();
 			Stopwatch clock = Stopwatch.StartNew();
 			string shown = null;
-			float nextScreen = 0;
+			// A quarter second in, so the logo shows halfway through its fades.
+			float nextScreen = 0.25f;
 			for (long frame = 1; ; frame++)
 			{
 				while (!Console.IsInputRedirected && Console.KeyAvailable)

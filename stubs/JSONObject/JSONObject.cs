@@ -11,9 +11,9 @@ public class JSONObject
 	public Type type;
 	public float n;
 	public string str;
-	public bool b;
+	bool b;
 	public List<JSONObject> list = new List<JSONObject>();
-	public List<string> keys = new List<string>();
+	List<string> keys = new List<string>();
 	double d;	// exact number, for printing
 
 	public JSONObject(Type t)

@@ -48,24 +48,12 @@ namespace SimpleJSON
 			}
 		}
 
-		// A number, or a string holding a number; 0 otherwise.
+		// A number, or a string holding a whole number; 0 otherwise.
 		public int AsInt
 		{
 			get {
-				if (empty)
-					return 0;
 				int i;
-				double d;
-				if (element.ValueKind == JsonValueKind.Number)
-					return element.TryGetInt32(out i) ? i : (element.TryGetDouble(out d) ? ToInt(d) : 0);
-				if (element.ValueKind == JsonValueKind.String) {
-					string s = element.GetString().Trim();
-					if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-						return i;
-					if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
-						return ToInt(d);
-				}
-				return 0;
+				return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : 0;
 			}
 		}
 
@@ -81,13 +69,6 @@ namespace SimpleJSON
 					return element.GetRawText();
 				return "";
 			}
-		}
-
-		static int ToInt(double d)
-		{
-			if (double.IsNaN(d) || d < int.MinValue || d > int.MaxValue)
-				return 0;
-			return (int)d;
 		}
 	}
 }
