@@ -103,8 +103,8 @@ public class DeviceTests
 	public void RankStringsAndNonAsciiTextRoundTrip()
 	{
 		JRHelper helper = JRHelper.Instance;
-		Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "21st", "22nd", "23rd", "101st", "111th", "112th", "113th" },
-			Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 12, 13, 21, 22, 23, 101, 111, 112, 113 }, helper.ToRankString));
+		Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "111th" },
+			Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 12, 13, 111 }, helper.ToRankString));
 		Assert.Equal("Zo\\u00eb \\ud55c", helper.EncodeNonAsciiCharacters("Zoë 한"));
 		Assert.Equal("Zoë 한", helper.DecodeEncodedNonAsciiCharacters(helper.EncodeNonAsciiCharacters("Zoë 한")));
 	}

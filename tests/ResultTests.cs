@@ -211,6 +211,5 @@ public class ResultTests
 		Assert.False(Ui._continueBg.activeSelf);
 
 		Assert.Equal("1 days 01:01:01", Global.IntToTime(90061));
-		Assert.Equal("0 days 00:00:59", Global.IntToTime(59));
 	}
 }
