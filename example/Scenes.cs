@@ -234,6 +234,7 @@ namespace Example
 		static MoveObject[] Segments(int count)
 		{
 			List<Mesh> cars = Meshes("enemy", 10), obstacles = Meshes("obstacle", 3), police = Meshes("police", 2);
+			List<Material> carMaterials = Materials(cars), obstacleMaterials = Materials(obstacles), policeMaterials = Materials(police);
 			MoveObject[] segments = new MoveObject[count];
 			for (int s = 0; s < count; s++)
 			{
@@ -253,9 +254,9 @@ namespace Example
 					Enemy e = Add<Enemy>(enemy);
 					e._mesh = Add<MeshFilter>(enemy);
 					e._renderer = Renderer(enemy, "Enemy");
-					e._carMeshs = cars; e._carMaterials = Materials(cars);
-					e._obstacleMeshs = obstacles; e._obstacleMaterials = Materials(obstacles);
-					e._policeMeshs = police; e._policeMaterials = Materials(police);
+					e._carMeshs = cars; e._carMaterials = carMaterials;
+					e._obstacleMeshs = obstacles; e._obstacleMaterials = obstacleMaterials;
+					e._policeMeshs = police; e._policeMaterials = policeMaterials;
 
 					GameObject cube = segment._cubes[lane] = Obj("Cube" + lane, road.transform, false);
 					cube.tag = "Cube";
