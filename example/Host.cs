@@ -102,7 +102,7 @@ namespace Example
 					{
 						Enemy enemy = segment._enemies[lane].GetComponent<Enemy>();
 						if (segment._enemies[lane].activeSelf) s.Append(enemy._carNum == 100 ? 'P' : enemy._carNum > 9 ? 'o' : 'E');
-						else s.Append(segment._cubes[lane].activeSelf ? 'C' : '.');
+						else s.Append(Array.Exists(segment._cubes, c => c.activeSelf && Math.Round(c.transform.position.x / 3.9f) == lane - 1) ? 'C' : '.');
 					}
 					s.Append(']');
 				}

@@ -60,6 +60,8 @@ namespace Example
 			BuildWorld(0);
 			TutorialController controller = Add<TutorialController>(Obj("TutorialController"));
 			controller._moveObjs = Segments(8);
+			// The cube step shows cube 2; here it stands in the centre lane, where the guided moves leave the car.
+			foreach (MoveObject segment in controller._moveObjs) segment._cubes[2].transform.localPosition = Vector3.zero;
 			controller._trees = Add<Trees>(Obj("Trees"));
 			controller._leftTrees = Trees(14);
 			controller._rightTrees = Trees(14);

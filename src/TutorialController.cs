@@ -27,8 +27,14 @@ public class TutorialController : MonoBehaviour
 	public Trees _trees;
 	public GroundScroll[] _grounds;
 	public float _segmentLength = 20f;
-	// A step's segment stops this far ahead of the car.
-	public float _stopZ = 15f;
+	// A step's segment stops this far ahead of the car: near enough that the guided jump clears
+	// it, far enough that a guided lane change clears the car ahead.
+	public float _stopZ = 7.5f;
+	// Each step's type is the one whose move takes the car out of that segment's hazard.
+	private static readonly TutorialCarType[] _steps = {
+		TutorialCarType.Right, TutorialCarType.Left, TutorialCarType.Jump, TutorialCarType.BulletRight,
+		TutorialCarType.BulletLeft, TutorialCarType.BulletJump, TutorialCarType.Bullet,
+	};
 
 	private MoveObject _lastObj;
 	private int _segmentNum = 0;
@@ -87,7 +93,7 @@ public class TutorialController : MonoBehaviour
 		if (_stepObjs.Count > 0 && !Global._isTutorialPanelOn && _stepObjs[0].transform.position.z <= _stopZ) {
 			_stepObjs.RemoveAt(0);
 			Global.ScrollSpeed = 0;
-			Global._tutorialCarCount = _step;
+			Global._tutorialCarCount = (int)_steps[_step];
 			Global._isTutorialPanelOn = true;
 
 			GameObject[] panels = {
@@ -96,9 +102,9 @@ public class TutorialController : MonoBehaviour
 				TutorialUIObjects.Instance._tutorialPanel4, TutorialUIObjects.Instance._tutorialPanel5,
 				TutorialUIObjects.Instance._tutorialPanel6,
 			};
-			panels[_step].SetActive(true);
+			panels[Global._tutorialCarCount].SetActive(true);
 
-			if (_step == (int)TutorialCarType.Bullet) {
+			if (_steps[_step] == TutorialCarType.Bullet) {
 				TutorialBullet.Instance.ShowCaution();
 			}
 			_step++;
