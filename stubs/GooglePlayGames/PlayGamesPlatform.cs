@@ -36,7 +36,7 @@ namespace GooglePlayGames
 		public ILocalUser localUser { get { return this; } }
 		public string id { get; private set; } = string.Empty;
 		public string userName { get; private set; } = string.Empty;
-		public bool authenticated { get; private set; }
+		bool authenticated;
 
 		public void Authenticate(Action<bool> callback)
 		{

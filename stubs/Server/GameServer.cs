@@ -12,7 +12,7 @@ namespace Server
 {
 	public class GameServer
 	{
-		class User { public int Id; public string SupportId, DeviceId, AccountId, Name = "", Country = ""; }
+		class User { public int Id; public string SupportId, DeviceId, AccountId, Name = ""; }
 		class Entry { public User User; public long Score, Seq; }
 
 		readonly int port, tournamentSeconds, breakSeconds;
@@ -141,7 +141,6 @@ namespace Server
 				if (!p.TryGetProperty("score", out s)) throw new Exception("missing score");
 				long score = s.ValueKind == JsonValueKind.String ? long.Parse(s.GetString()) : (long)s.GetDouble();
 				user.Name = Get(p, "user_name") ?? user.Name;
-				user.Country = Get(p, "country_code") ?? user.Country;
 				if (!running) return Ok + time + "}";
 				List<Entry> list = Ranked(k);
 				Entry mine = list.Find(e => e.User == user);

@@ -10,8 +10,7 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 	}
 
 	public class AndroidJavaObject

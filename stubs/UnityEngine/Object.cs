@@ -49,7 +49,6 @@ namespace UnityEngine
 		bool _active = true;
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		// A RectTransform among the types makes this a UI object, as in Unity.
 		public GameObject(string name = "New Game Object", params Type[] types)
@@ -65,7 +64,6 @@ namespace UnityEngine
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy { get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { _active = value; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -97,11 +95,9 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		public virtual Transform transform { get { return gameObject.transform; } }
+		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 	}
 

@@ -10,11 +10,11 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum SystemLanguage { Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Unknown }
+	public enum SystemLanguage { English, Korean, Unknown }
 
-	public enum KeyCode { None, UpArrow, DownArrow, LeftArrow, RightArrow, JoystickButton0 }
+	public enum KeyCode { UpArrow, DownArrow, LeftArrow, RightArrow, JoystickButton0 }
 
 	public static class Application
 	{

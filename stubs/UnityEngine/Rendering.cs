@@ -11,8 +11,7 @@ namespace UnityEngine
 	public class Mesh : Object { }
 	public class Sprite : Object { }
 	public class Font : Object { public Font(string name = "") { this.name = name; } }
-	public class AudioClip : Object { }
-	public enum TextureFormat { ARGB32, RGBA32 }
+	public enum TextureFormat { ARGB32 }
 
 	public class Texture : Object
 	{
@@ -49,7 +48,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public class MeshFilter : Component { public Mesh mesh; }
@@ -60,14 +58,13 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class Collider : Component { public bool enabled = true; }
+	public class Collider : Component { }
 
 	public class BoxCollider : Collider
 	{
@@ -121,7 +118,7 @@ namespace UnityEngine
 	{
 		byte[] pixels;
 
-		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipmap = true)
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap = true)
 		{
 			this.width = width;
 			this.height = height;

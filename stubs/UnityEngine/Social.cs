@@ -9,7 +9,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string id { get; }
 		string userName { get; }
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -25,7 +24,6 @@ namespace UnityEngine.SocialPlatforms
 		public ILocalUser localUser { get { return this; } }
 		public string id { get { return string.Empty; } }
 		public string userName { get { return string.Empty; } }
-		public bool authenticated { get { return false; } }
 		public void Authenticate(Action<bool> callback) { callback(false); }
 		public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }

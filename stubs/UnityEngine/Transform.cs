@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 		public Vector3 localEulerAngles;
 
-		public override Transform transform { get { return this; } }
 		public Transform parent { get { return _parent; } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }

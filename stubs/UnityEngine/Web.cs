@@ -25,7 +25,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool done;
 		public string text { get; private set; } = string.Empty;
-		public string error { get; private set; }
 		public bool isDone { get { return done; } }
 
 		public WWW(string url) : this(url, null) { }
@@ -45,12 +44,9 @@ namespace UnityEngine
 						response = await client.PostAsync(url, body);
 					}
 					text = await response.Content.ReadAsStringAsync();
-					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
-				catch (Exception e)
-				{
-					error = e.Message;
-				}
+				// A failed request leaves the text empty.
+				catch (Exception) { }
 				done = true;
 			});
 		}
