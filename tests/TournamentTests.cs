@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -21,13 +19,13 @@ public class TournamentTests
 	[Fact]
 	public void ScoresBoardAndRewardsComeFromTheServersTournament()
 	{
-		Server.GameServer server = Play.StartServer(tournamentSeconds: 4, breakSeconds: 30);
-		Stopwatch clock = Stopwatch.StartNew();
+		// A week's tournament and an hour's break: no phase of the test can outlast its own.
+		Server.GameServer server = Play.StartServer();
 		try
 		{
 			Play.ToReadyScreen(online: true, player: "Zoë");
 			Call((s, w, e) => Global.SetScore(120, s, w, e));
-			Assert.InRange(success, 1, 4);
+			Assert.InRange(success, 604000, 604800);
 			Assert.Equal(new[] { "Zo\\u00eb" }, UserStatic.resultData.top3Names);
 			Assert.Equal("Zoë", JRHelper.Instance.DecodeEncodedNonAsciiCharacters(UserStatic.resultData.top3Names[0]));
 
@@ -46,11 +44,11 @@ public class TournamentTests
 			Assert.Equal(new[] { 1, 2 }, UserStatic.scoreList.ranks);
 			Assert.Equal("300", Global._reward1);
 
-			Thread.Sleep(System.Math.Max(0, 4200 - (int)clock.ElapsedMilliseconds));
+			server.Skip(604800);
 			Call((s, w, e) => Global.SetScore(500, s, w, e));
 			Assert.Equal(0, waiting);
 			Call((s, w, e) => Global.LoadScoreList(s, w, e));
-			Assert.InRange(waiting, 1, 30);
+			Assert.InRange(waiting, 2800, 3600);
 			int rank = 0, reward = 0;
 			Global.GetReward((r, c) => { rank = r; reward = c; }, () => errors++);
 			Play.Until(() => rank > 0);

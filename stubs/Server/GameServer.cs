@@ -25,6 +25,7 @@ namespace Server
 		readonly Stopwatch clock = new Stopwatch();
 		HttpListener listener;
 		long seq;
+		double skipped;
 
 		public GameServer(int port, int tournamentSeconds, int breakSeconds, int[] rewards)
 		{
@@ -44,6 +45,10 @@ namespace Server
 			thread.IsBackground = true;
 			thread.Start();
 		}
+
+		// Moves the tournament clock on, as if that many seconds had passed: a test's way to a
+		// tournament's end without waiting for it.
+		public void Skip(double seconds) { lock (gate) skipped += seconds; }
 
 		public void Stop()
 		{
@@ -119,7 +124,7 @@ namespace Server
 			}
 			if (user == null) throw new Exception("unknown user");
 
-			double elapsed = clock.Elapsed.TotalSeconds;
+			double elapsed = clock.Elapsed.TotalSeconds + skipped;
 			long period = tournamentSeconds + breakSeconds;
 			long k = (long)Math.Floor(elapsed / period);
 			double within = elapsed - k * period;
