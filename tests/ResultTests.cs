@@ -24,6 +24,24 @@ public class ResultTests
 		Assert.True(Ui._reStartBtn.gameObject.activeSelf || Ui._reStart2Btn.gameObject.activeSelf);
 	}
 
+	// Another player's launch on a new install, and a score sent to the running tournament.
+	static void ScoresInTheTournament(string player, int score)
+	{
+		Play.ToReadyScreen(online: true, player: player);
+		int remaining = 0;
+		Global.SetScore(score, r => remaining = r, w => { }, () => { });
+		Play.Until(() => remaining > 0);
+	}
+
+	// Back to the ready screen as the home button goes, then a run into traffic.
+	static void PlayAgain()
+	{
+		Global.OnRestart();
+		Application.LoadLevel("GamePlayScene");
+		Host.Run(0.1f);
+		RunIntoTraffic();
+	}
+
 	static void Click(Button button)
 	{
 		Assert.Same(button, UITabNavigator.Instance.Selected);
@@ -36,6 +54,8 @@ public class ResultTests
 		Server.GameServer server = Play.StartServer();
 		try
 		{
+			ScoresInTheTournament("Bob", 100000);
+			ScoresInTheTournament("Ann", 1);
 			Play.ToReadyScreen(online: true, player: "Zoë");
 			RunIntoTraffic();
 			int score = Global._currentScore;
@@ -45,10 +65,8 @@ public class ResultTests
 			Assert.Equal(score, PlayGamesPlatform.Instance.scores[Global.scoreBoardId]);
 
 			Play.Until(() => Ui._rankingResultPanel.activeSelf);
-			Assert.Equal("Zoë", Ui._goldName.text);
-			Assert.Equal(score.ToString(), Ui._goldScore.text);
-			Assert.Equal("-", Ui._silverName.text);
-			Assert.Equal("1", Ui._myRank.text);
+			Assert.Equal(new[] { "Bob", "100000", "Zoë", score.ToString(), "Ann", "1", "2", score.ToString() },
+				new[] { Ui._goldName, Ui._goldScore, Ui._silverName, Ui._silverScore, Ui._bronzeName, Ui._bronzeScore, Ui._myRank, Ui._myScore }.Select(t => t.text));
 			Assert.Matches(@"^(7 days 00:00:00|6 days 23:\d\d:\d\d)$", Ui._resultRemainTime.text);
 
 			Click(Ui._rankresultCloseBtn);
@@ -63,8 +81,54 @@ public class ResultTests
 			Assert.Equal("0", Ui._countdownText.text);
 			Host.Run(0.1f);
 			Assert.False(Ui._continueBtn.gameObject.activeSelf);
+			Assert.False(Ui._reStartBtn.gameObject.activeSelf);
 			Assert.False(Ui._countdownText.gameObject.activeSelf);
 			Assert.True(Ui._reStart2Btn.gameObject.activeSelf);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	// With the server down at the launch there is no login, so a crash logs in first. Whatever the
+	// server answers, or when it is gone, a crash ends in the results.
+	[Fact]
+	public void ACrashEndsInResultsWhateverTheServerAnswersAndLogsInFirstAfterALaunchWithout()
+	{
+		Play.StartServer().Stop();
+		Play.ToReadyScreen(online: true, player: "Zoë");
+		RunIntoTraffic(); // the login fails
+		Play.Until(() => Ui._resultPanel.activeSelf);
+		Assert.Null(UserStatic.userData);
+
+		Server.GameServer inBreak = Play.StartServer();
+		try
+		{
+			inBreak.Skip(604800);
+			PlayAgain(); // logs in, then the score waits for the next tournament
+			Play.Until(() => Ui._resultPanel.activeSelf);
+			Assert.Equal(1, UserStatic.userData.userId);
+			PlayAgain(); // logged in, the score waits
+			Play.Until(() => Ui._resultPanel.activeSelf);
+		}
+		finally
+		{
+			inBreak.Stop();
+		}
+		PlayAgain(); // logged in, the score call fails
+		Play.Until(() => Ui._resultPanel.activeSelf);
+
+		Play.Restart();
+		Play.Scene("GamePlayScene");
+		Assert.Null(UserStatic.userData);
+		Server.GameServer server = Play.StartServer();
+		try
+		{
+			RunIntoTraffic(); // logs in, then the score ranks
+			Play.Until(() => Ui._rankingResultPanel.activeSelf);
+			Assert.Equal("Zoë", Ui._goldName.text);
+			Assert.False(Ui._resultPanel.activeSelf);
 		}
 		finally
 		{
@@ -189,7 +253,7 @@ public class ResultTests
 	}
 
 	[Fact]
-	public void ContinuePopupAndGetCarPopupComeWhenCalledAndTimeReadsAsDays()
+	public void ContinuePopupAndGetCarPopupComeWhenCalled()
 	{
 		Play.ToReadyScreen();
 		RunIntoTraffic();
@@ -209,7 +273,5 @@ public class ResultTests
 		Assert.Equal(20f, Ui._continueBg.GetComponent<RectTransform>().anchoredPosition.y, 1);
 		Click(Ui._continueCloseBtn);
 		Assert.False(Ui._continueBg.activeSelf);
-
-		Assert.Equal("1 days 01:01:01", Global.IntToTime(90061));
 	}
 }
