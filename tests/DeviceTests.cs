@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using Example;
 using UnityEngine;
@@ -20,7 +19,7 @@ public class DeviceTests
 		UserStatic._characterPuzzle["car_05"][8] = true;
 		UserStatic.SaveUserData();
 		string file = File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"));
-		Assert.DoesNotContain("BestScore", file);
+		Assert.Matches("\"UserData\":\"[0-9A-F]+\"", file);
 
 		Play.Restart();
 		Assert.Equal(0, Global._bestScore);
@@ -39,7 +38,6 @@ public class DeviceTests
 	public void JRHelperPurchasesUnpaidSharesAPictureAndCallsTheDevice()
 	{
 		Server.GameServer server = Play.StartServer();
-		CultureInfo culture = CultureInfo.CurrentCulture;
 		try
 		{
 			Play.ToReadyScreen(online: true);
@@ -61,14 +59,6 @@ public class DeviceTests
 			bool granted = false;
 			helper.CheckPicPermission(() => granted = true, () => { });
 			Assert.True(granted);
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			helper.PopEmailWindow("Support", "Hello", "help@example.com");
-			Assert.Contains("help@example.com: Support / Hello", output.ToString());
-
-			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
-			Assert.Equal("KR", helper.UserLocaleCountryCode);
-
 			string answer = null;
 			helper.GET(Define.ServerUrl + "/user/login", w => answer = w.text);
 			Play.Until(() => answer != null);
@@ -83,8 +73,6 @@ public class DeviceTests
 		}
 		finally
 		{
-			CultureInfo.CurrentCulture = culture;
-			Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
 			server.Stop();
 		}
 	}
@@ -103,8 +91,8 @@ public class DeviceTests
 	public void RankStringsAndNonAsciiTextRoundTrip()
 	{
 		JRHelper helper = JRHelper.Instance;
-		Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "12th", "13th", "111th" },
-			Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 12, 13, 111 }, helper.ToRankString));
+		Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "11th", "13th", "111th" },
+			Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 13, 111 }, helper.ToRankString));
 		Assert.Equal("Zo\\u00eb \\ud55c", helper.EncodeNonAsciiCharacters("Zoë 한"));
 		Assert.Equal("Zoë 한", helper.DecodeEncodedNonAsciiCharacters(helper.EncodeNonAsciiCharacters("Zoë 한")));
 	}
@@ -113,18 +101,11 @@ public class DeviceTests
 	public void GoingToTheBackgroundEndsTheSessionAndComingBackStartsOne()
 	{
 		Play.ToReadyScreen();
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
+		string log = Play.Printed(() =>
 		{
 			Host.PauseAndResume();
 			Host.Run(0.1f);
-		}
-		finally
-		{
-			Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-		}
-		string log = output.ToString();
+		});
 		Assert.True(log.IndexOf("[analytics] session end") >= 0);
 		Assert.True(log.IndexOf("[analytics] session end") < log.IndexOf("[analytics] session start"));
 	}

@@ -58,7 +58,18 @@ static class Play
 		}
 	}
 
-	public static void Scene(string name) { Until(() => Application.loadedLevelName == name); }
+	public static void Scene(string name, float seconds = 30) { Until(() => Application.loadedLevelName == name, seconds); }
+
+	// What the game prints (Debug.Log goes to the console) while it plays the given part.
+	public static string Printed(Action play)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { play(); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
+	}
 
 	public static void Press(KeyCode key, float thenSeconds = 0.05f)
 	{

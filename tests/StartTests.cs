@@ -42,12 +42,23 @@ public class StartTests
 		}
 	}
 
+	// Without network a launch takes a few seconds of game time whether the player signs in or
+	// not, well before the login Intro would try after 15 s.
 	[Fact]
-	public void WithNoNetworkOrNoSignInTheLaunchStillGoesOn()
+	public void WithNoNetworkTheLaunchGoesOnAtOnceSignedInOrNotAndStartsTheAnalytics()
 	{
-		Play.NewInstall();
-		Play.Scene("Tutorial");
+		string log = Play.Printed(() =>
+		{
+			Play.NewInstall();
+			Play.Scene("Tutorial", 5);
+		});
+		Assert.Matches(@"(?s)\[analytics\] init.*\[analytics\] application start.*\[analytics\] session start", log);
 		Assert.Null(UserStatic.userData);
 		Assert.Equal(string.Empty, Global._userName);
+
+		Play.NewInstall(player: "Zoë");
+		Play.Scene("Tutorial", 5);
+		Assert.Equal("Zoë", Global._userName);
+		Assert.Null(UserStatic.userData);
 	}
 }
