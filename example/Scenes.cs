@@ -279,8 +279,16 @@ namespace Example
 			return segments;
 		}
 
+		// Roadside models, one placeholder list a theme that every tree of the side shares.
 		static Tree[] Trees(int count)
 		{
+			List<Mesh> tree = Meshes("tree", 8), building = Meshes("building", 14), holloween = Meshes("holloween", 8),
+				egypt = Meshes("egypt", 3), racing = Meshes("racing", 6), construction = Meshes("const", 9), field = Meshes("field", 4),
+				cloud = Meshes("cloud", 3), oldbuilding = Meshes("oldbuilding", 5), maya = Meshes("maya", 8), zoo = Meshes("zoo", 10);
+			List<Material> treeMaterials = Materials(tree), buildingMaterials = Materials(building),
+				holloweenMaterials = Materials(holloween), egyptMaterials = Materials(egypt), racingMaterials = Materials(racing),
+				constructionMaterials = Materials(construction), fieldMaterials = Materials(field), cloudMaterials = Materials(cloud),
+				oldbuildingMaterials = Materials(oldbuilding), mayaMaterials = Materials(maya), zooMaterials = Materials(zoo);
 			Tree[] trees = new Tree[count];
 			for (int i = 0; i < count; i++)
 			{
@@ -289,17 +297,17 @@ namespace Example
 				Tree t = trees[i] = Add<Tree>(g);
 				t._mesh = Add<MeshFilter>(g);
 				t._renderer = Renderer(g, "Tree");
-				t._treeMeshs = Meshes("tree", 8); t._treeMaterials = Materials(t._treeMeshs);
-				t._buildingMeshs = Meshes("building", 14); t._buildingMaterials = Materials(t._buildingMeshs);
-				t._holloweenMeshs = Meshes("holloween", 8); t._holloweenMaterials = Materials(t._holloweenMeshs);
-				t._egyptMeshs = Meshes("egypt", 3); t._egyptMaterials = Materials(t._egyptMeshs);
-				t._racingMeshs = Meshes("racing", 6); t._racingMaterials = Materials(t._racingMeshs);
-				t._constMeshs = Meshes("const", 9); t._constMaterials = Materials(t._constMeshs);
-				t._fieldMeshs = Meshes("field", 4); t._fieldMaterials = Materials(t._fieldMeshs);
-				t._cloudMeshs = Meshes("cloud", 3); t._cloudMaterials = Materials(t._cloudMeshs);
-				t._oldbuildingMeshs = Meshes("oldbuilding", 5); t._oldbuildingMaterials = Materials(t._oldbuildingMeshs);
-				t._mayaMeshs = Meshes("maya", 8); t._mayaMaterials = Materials(t._mayaMeshs);
-				t._zooMeshs = Meshes("zoo", 10); t._zooMaterials = Materials(t._zooMeshs);
+				t._treeMeshs = tree; t._treeMaterials = treeMaterials;
+				t._buildingMeshs = building; t._buildingMaterials = buildingMaterials;
+				t._holloweenMeshs = holloween; t._holloweenMaterials = holloweenMaterials;
+				t._egyptMeshs = egypt; t._egyptMaterials = egyptMaterials;
+				t._racingMeshs = racing; t._racingMaterials = racingMaterials;
+				t._constMeshs = construction; t._constMaterials = constructionMaterials;
+				t._fieldMeshs = field; t._fieldMaterials = fieldMaterials;
+				t._cloudMeshs = cloud; t._cloudMaterials = cloudMaterials;
+				t._oldbuildingMeshs = oldbuilding; t._oldbuildingMaterials = oldbuildingMaterials;
+				t._mayaMeshs = maya; t._mayaMaterials = mayaMaterials;
+				t._zooMeshs = zoo; t._zooMaterials = zooMaterials;
 			}
 			return trees;
 		}
