@@ -708,6 +708,9 @@ public class Global {
 
                                 success(remain_time);
                             }
+                            else {
+                                error();
+                            }
                         }
                         else {
                             waiting(0);
@@ -771,6 +774,9 @@ public class Global {
                                 UserStatic.scoreList.SetScoreList(result_jobj["top_list"]);
 
                                 success(remain_time);
+                            }
+                            else {
+                                error();
                             }
                         }
                         else {

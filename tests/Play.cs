@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -82,14 +84,43 @@ static class Play
 	// Starts the game server stand-in on a free port and points the game at it.
 	public static Server.GameServer StartServer(int tournamentSeconds = 604800, int breakSeconds = 3600)
 	{
+		Server.GameServer server = new Server.GameServer(FreePort(), tournamentSeconds, breakSeconds, new[] { 300, 200, 100 });
+		server.Start();
+		return server;
+	}
+
+	// A server that gives every request the same answer: for answers the server stand-in never gives.
+	public static HttpListener AnswerWith(string json)
+	{
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add("http://localhost:" + FreePort() + "/");
+		listener.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				while (true)
+				{
+					HttpListenerContext context = listener.GetContext();
+					byte[] answer = Encoding.UTF8.GetBytes(json);
+					context.Response.OutputStream.Write(answer, 0, answer.Length);
+					context.Response.Close();
+				}
+			}
+			catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		return listener;
+	}
+
+	// A free port on this machine, and the game pointed at it.
+	static int FreePort()
+	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Server.GameServer server = new Server.GameServer(port, tournamentSeconds, breakSeconds, new[] { 300, 200, 100 });
-		server.Start();
 		Define.ServerUrl = "http://localhost:" + port;
-		return server;
+		return port;
 	}
 
 	// One frame of a player's steering: onto a cube ahead, out of a car's lane, over a full road,

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using Example;
 using GooglePlayGames;
 using UnityEngine;
@@ -133,6 +134,16 @@ public class ResultTests
 		finally
 		{
 			server.Stop();
+		}
+		HttpListener noScorePacket = Play.AnswerWith("{\"result_packet\":{\"status\":0},\"remaining_time\":\"100\"}");
+		try
+		{
+			PlayAgain(); // a running tournament, but no score packet
+			Play.Until(() => Ui._resultPanel.activeSelf, 5);
+		}
+		finally
+		{
+			noScorePacket.Stop();
 		}
 	}
 
