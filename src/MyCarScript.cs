@@ -48,6 +48,9 @@ public class MyCarScript : MonoBehaviour {
 
 	public InterstitialAd _interstitial;
 
+	// The body's scale as the scene sets it, for cars that are not mirrored.
+	private Vector3 _meshScale;
+
 	void Start() {
 
 		if( Global._playCount > 0 ) { 
@@ -64,6 +67,7 @@ public class MyCarScript : MonoBehaviour {
 		mySequence.Append(transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.1f));
 		mySequence.SetLoops(-1);
 
+		_meshScale = _mesh.transform.localScale;
 		Init();
 	}
 
@@ -89,6 +93,7 @@ public class MyCarScript : MonoBehaviour {
 
 
 	public void ChangeMesh() {
+		_mesh.transform.localScale = _meshScale;
 
 		if( UserStatic._characterUpList[ MainResource._carProductNames[ Global._currentCarNum ] ] ) {
 

@@ -285,6 +285,7 @@ public class TouchScript : MonoBehaviour {
 			// compared, against the press point.
 			_mousePos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, -10.0f));
 			_startTouchPos = _mousePos;
+			_endTouchPos = _mousePos;
 		}
 	}
 	

@@ -68,6 +68,15 @@ public class RunTests
 		Assert.True(Play.Car.transform.position.y > 3);
 		Host.Run(0.4f);
 		Assert.Equal(0f, Play.Car.transform.position.y);
+
+		// After a swipe, a quick tap lifted in the next frame, with no drag between, still jumps.
+		Host.Swipe(1);
+		Host.Run(0.4f);
+		Engine.TouchDown(new Vector2(Screen.width / 2, Screen.height / 2));
+		Host.Step();
+		Engine.TouchUp();
+		Host.Run(0.2f);
+		Assert.True(Play.Car.transform.position.y > 3);
 		Assert.Equal(GameType.Running, Global._gameType);
 	}
 
@@ -126,5 +135,16 @@ public class RunTests
 		Assert.Equal(12, Global._backgroundType);
 		controller = (GameController)Object.FindObjectOfType(typeof(GameController));
 		Assert.Contains(controller._leftPosts, p => p._pointLight.activeSelf);
+
+		// A car chosen after an upgraded mirrored one (34 to 37) is not shown mirrored.
+		Transform body = Play.Car._mesh.transform;
+		Vector3 scale = body.localScale;
+		UserStatic._characterUpList[MainResource._carProductNames[35]] = true;
+		Global._currentCarNum = 35;
+		Play.Car.ChangeMesh();
+		Assert.Equal(-0.8f, body.localScale.x);
+		Global._currentCarNum = 9;
+		Play.Car.ChangeMesh();
+		Assert.Equal(scale, body.localScale);
 	}
 }
