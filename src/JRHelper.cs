@@ -464,7 +464,7 @@ public class JRHelper : MonoBehaviour
   {
     return Regex.Replace(
       value,
-      @"\\u(?<Value>[a-zA-Z0-9]{4})",
+      @"\\u(?<Value>[a-fA-F0-9]{4})",
       m =>
       {
         return ((char)int.Parse(m.Groups["Value"].Value, System.Globalization.NumberStyles.HexNumber)).ToString();

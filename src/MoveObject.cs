@@ -261,6 +261,10 @@ public class MoveObject : MonoBehaviour {
 	/// Only the listed tutorial steps place anything; any other number leaves the segment empty.
 	/// </summary>
 	private void SettingTutorial(int tutorialNum) {
+		_isFullRoad = false;
+		_isObstacle = false;
+		_isCube = false;
+
 		for( int i = 0; i < _enemies.Length; i++ ) { 
 			_enemies[i].SetActive(false);
 		}
