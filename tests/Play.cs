@@ -95,6 +95,7 @@ static class Play
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://localhost:" + FreePort() + "/");
 		listener.Start();
+		byte[] answer = Encoding.UTF8.GetBytes(json);
 		new Thread(() =>
 		{
 			try
@@ -102,7 +103,6 @@ static class Play
 				while (true)
 				{
 					HttpListenerContext context = listener.GetContext();
-					byte[] answer = Encoding.UTF8.GetBytes(json);
 					context.Response.OutputStream.Write(answer, 0, answer.Length);
 					context.Response.Close();
 				}
