@@ -453,7 +453,7 @@ public class Global {
         }
 
         for (int i = 0; i < popupLines.Count; i++) {
-            GameObject targetObj = popupLines[i] as GameObject;
+            GameObject targetObj = popupLines[i];
             targetObj.transform.localPosition = new Vector2(0, -850);
             targetObj.SetActive(true);
 
@@ -508,7 +508,7 @@ public class Global {
         if (popupLines.Contains(UIObjects.Instance._getCarBg) == false) {
             if (UserStatic._isAllCharacter == false) {
                 popupLines.Add(UIObjects.Instance._getCarBg);
-                GameObject targetObj = popupLines[popupLines.Count - 1] as GameObject;
+                GameObject targetObj = popupLines[popupLines.Count - 1];
                 targetObj.transform.localPosition = new Vector2(0, -850);
                 targetObj.SetActive(true);
 

@@ -64,7 +64,7 @@ public class Tree : MonoBehaviour {
         _treePos = treepos;
         // Random.Range with int arguments excludes the max, so the base offset is 9 to 16. Themes
         // without a case of their own (0, 1, 11) keep this value.
-        float rightX = (int)Random.Range(9, 17);
+        float rightX = Random.Range(9, 17);
 
         // The tutorial scene skips the theme switch, so it never changes rotation and always draws
         // from the first four tree meshes.
@@ -109,10 +109,10 @@ public class Tree : MonoBehaviour {
                 }
                 break;
             case 3:
-                rightX = (int)Random.Range(13, 30);
+                rightX = Random.Range(13, 30);
                 break;
             case 4:
-                rightX = (int)Random.Range(16, 30);
+                rightX = Random.Range(16, 30);
 
                 if (_treePos == TreePos.Left)
                 {
@@ -140,7 +140,7 @@ public class Tree : MonoBehaviour {
                 }
                 break;
             case 6:
-                rightX = (int)Random.Range(13, 20);
+                rightX = Random.Range(13, 20);
 
                 if (_treePos == TreePos.Left)
                 {
@@ -154,10 +154,10 @@ public class Tree : MonoBehaviour {
                 }
                 break;
             case 7:
-                rightX = (int)Random.Range(13, 80);
+                rightX = Random.Range(13, 80);
                 break;
             case 8:
-                rightX = (int)Random.Range(10, 40);
+                rightX = Random.Range(10, 40);
                 break;
             case 9:
                 rightX = 14;
@@ -174,7 +174,7 @@ public class Tree : MonoBehaviour {
                 }
                 break;
             case 10:
-                rightX = (int)Random.Range(12, 25);
+                rightX = Random.Range(12, 25);
                 break;
             case 11:
                 break;
@@ -207,7 +207,7 @@ public class Tree : MonoBehaviour {
                 }
                 break;
             case 14:
-                rightX = (int)Random.Range(12, 35);
+                rightX = Random.Range(12, 35);
 
                 if (_treePos == TreePos.Left)
                 {
