@@ -68,9 +68,7 @@ public class JRHelper : MonoBehaviour
     {
       AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
       AndroidJavaObject locale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
-      string countryCode = locale.Call<string>("getCountry");
-
-      return countryCode;
+      return locale.Call<string>("getCountry");
     }
   }
 
@@ -177,7 +175,7 @@ public class JRHelper : MonoBehaviour
   public void CheckPicPermission(Action Yes, Action No)
   {
     activity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
-      var requester = new AndroidJavaObject("com.norvevik.permissionchecker.PermissionRequester",
+      new AndroidJavaObject("com.norvevik.permissionchecker.PermissionRequester",
                                  activity, new PermissionListenerProxy(() => Yes(), () => No()));
     }));
   }
@@ -259,25 +257,17 @@ public class JRHelper : MonoBehaviour
 
   public string EncryptParam(string text)
   {
-    string base64Text = EncodeBase64(text);
-    string encryptText = Encrypt(base64Text);
-    return encryptText;
+    return Encrypt(EncodeBase64(text));
   }
 
   public string EncodeBase64(string text)
   {
-    byte[] TextBytes = System.Text.Encoding.UTF8.GetBytes(text);
-    string encodedText = Convert.ToBase64String(TextBytes);
-
-    return encodedText;
+    return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(text));
   }
 
   public string DecodeBase64(string text)
   {
-    byte[] TextBytes = Convert.FromBase64String(text);
-    string decodeText = System.Text.Encoding.UTF8.GetString(TextBytes);
-
-    return decodeText;
+    return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text));
   }
 
   public string Encrypt(string text)
@@ -379,14 +369,12 @@ public class JRHelper : MonoBehaviour
 
   public string ByteToString(byte[] strByte)
   {
-    string str = System.Text.Encoding.Default.GetString(strByte);
-    return str;
+    return System.Text.Encoding.Default.GetString(strByte);
   }
 
   public byte[] StringToByte(string str)
   {
-    byte[] _BytesData = System.Text.Encoding.UTF8.GetBytes(str);
-    return _BytesData;
+    return System.Text.Encoding.UTF8.GetBytes(str);
   }
 
 
@@ -448,8 +436,7 @@ public class JRHelper : MonoBehaviour
       if (c > 127)
       {
         // This character is too big for ASCII
-        string encodedValue = "\\u" + ((int)c).ToString("x4");
-        sb.Append(encodedValue);
+        sb.Append("\\u" + ((int)c).ToString("x4"));
       }
       else
       {
