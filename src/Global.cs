@@ -230,12 +230,12 @@ public class Global {
         // Reads the saved best score before SaveUserData below overwrites it. Reversing the order
         // would make the saved value always equal _bestScore, and no new record would ever be
         // detected.
-        string decA = PlayerPrefs.GetString("UserData", string.Empty);
-        if (decA != string.Empty) {
-            decA = JRHelper.Instance.Decrypt(decA);
-            decA = JRHelper.Instance.DecodeBase64(decA);
+        string savedUserData = PlayerPrefs.GetString("UserData", string.Empty);
+        if (savedUserData != string.Empty) {
+            savedUserData = JRHelper.Instance.Decrypt(savedUserData);
+            savedUserData = JRHelper.Instance.DecodeBase64(savedUserData);
         }
-        JSONNode UserNode = JSON.Parse(decA);
+        JSONNode UserNode = JSON.Parse(savedUserData);
         // With no saved data, the new-record flag stays false.
         if (UserNode != null) {
             if (Global._bestScore > UserNode["BestScore"].AsInt) {
@@ -363,15 +363,15 @@ public class Global {
 
         // The stored value is encrypted Base64 unless it is still the default "0". When nothing
         // was ever saved, the gap equals the full elapsed time, so the free-coin popup shows.
-        string endDecA = PlayerPrefs.GetString("FreeCoinTime", "0");
-        if (endDecA != "0") {
-            endDecA = JRHelper.Instance.Decrypt(endDecA);
-            endDecA = JRHelper.Instance.DecodeBase64(endDecA);
+        string freeCoinTime = PlayerPrefs.GetString("FreeCoinTime", "0");
+        if (freeCoinTime != "0") {
+            freeCoinTime = JRHelper.Instance.Decrypt(freeCoinTime);
+            freeCoinTime = JRHelper.Instance.DecodeBase64(freeCoinTime);
         }
 
         // The decoded text must be a whole number of seconds, or long.Parse throws and the result
         // screen never builds.
-        long gap = cur_time - long.Parse(endDecA);
+        long gap = cur_time - long.Parse(freeCoinTime);
 
         bool getCarOn = false;
         if (_getCoin >= 100 && UserStatic._isAllCharacter == false) {
@@ -392,13 +392,13 @@ public class Global {
             freeCoinBg = true;
         }
 
-        bool baWatched = false;
+        bool watchingAdBg = false;
         // The ad popup only replaces the free-coin popup, and only if no ad was watched since the
         // last result screen.
         if (freeCoinBg == false && UserStatic._isWatchedAd == false) {
             popupLines.Add(UIObjects.Instance._watchingAdBg);
             UIObjects.Instance._watchingAdBg.transform.GetChild(1).gameObject.SetActive(true);
-            baWatched = true;
+            watchingAdBg = true;
             numResultBgs++;
         }
 
@@ -442,7 +442,7 @@ public class Global {
             numResultBgs++;
         }
 
-        if (puzzleBg || (completePuzzle == false && (baWatched || getCarOn))) {
+        if (puzzleBg || (completePuzzle == false && (watchingAdBg || getCarOn))) {
             popupLines.Add(UIObjects.Instance._puzzleBg);
             // The puzzle popup's button at child index 1 is only shown when at least 100 coins
             // were earned, the same threshold as the car popup.
@@ -623,15 +623,15 @@ public class Global {
 
     public static void GetReward(Action<int, int> success, Action error) {
         Indicator.Instance.ShowIndicator(true);
-        JSONObject device_id_packet = new JSONObject(JSONObject.Type.OBJECT);
+        JSONObject score_packet = new JSONObject(JSONObject.Type.OBJECT);
         // The device ID has its hyphens stripped and is lowercased. All server calls build it the
         // same way, so the server sees one consistent ID.
-        device_id_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
-        device_id_packet.AddField("account_id", Global._userId);
+        score_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
+        score_packet.AddField("account_id", Global._userId);
 
         WWWForm wwwForm = new WWWForm();
         // The JSON packet is sent as Base64 in a single form field.
-        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(device_id_packet.Print(false)));
+        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(score_packet.Print(false)));
 
         JRHelper.Instance.POST(Define.ServerUrl + "/tournament/get_reward", wwwForm, (WWW www) =>
         {
@@ -672,16 +672,16 @@ public class Global {
 
     public static void SetScore(int bestScore, Action<int> success, Action<int> waiting, Action error) {
         Indicator.Instance.ShowIndicator(true);
-        JSONObject device_id_packet = new JSONObject(JSONObject.Type.OBJECT);
-        device_id_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
-        device_id_packet.AddField("account_id", Global._userId);
-        device_id_packet.AddField("score", bestScore);
-        device_id_packet.AddField("user_name", Global._userName);
-        device_id_packet.AddField("support_id", UserStatic.userData.supportId);
-        device_id_packet.AddField("country_code", JRHelper.Instance.UserLocaleCountryCode);
+        JSONObject score_packet = new JSONObject(JSONObject.Type.OBJECT);
+        score_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
+        score_packet.AddField("account_id", Global._userId);
+        score_packet.AddField("score", bestScore);
+        score_packet.AddField("user_name", Global._userName);
+        score_packet.AddField("support_id", UserStatic.userData.supportId);
+        score_packet.AddField("country_code", JRHelper.Instance.UserLocaleCountryCode);
 
         WWWForm wwwForm = new WWWForm();
-        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(device_id_packet.Print(false)));
+        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(score_packet.Print(false)));
 
         JRHelper.Instance.POST(Define.ServerUrl + "/tournament/set_score", wwwForm, (WWW www) =>
                                {
@@ -732,12 +732,12 @@ public class Global {
 
     public static void LoadScoreList(Action<int> success, Action<int> waiting, Action error) {
         Indicator.Instance.ShowIndicator(true);
-        JSONObject device_id_packet = new JSONObject(JSONObject.Type.OBJECT);
-        device_id_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
-        device_id_packet.AddField("account_id", Global._userId);
+        JSONObject score_packet = new JSONObject(JSONObject.Type.OBJECT);
+        score_packet.AddField("device_id", SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty).ToLower());
+        score_packet.AddField("account_id", Global._userId);
 
         WWWForm wwwForm = new WWWForm();
-        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(device_id_packet.Print(false)));
+        wwwForm.AddField("score_packet", JRHelper.Instance.EncodeBase64(score_packet.Print(false)));
 
         JRHelper.Instance.POST(Define.ServerUrl + "/tournament/load_scores", wwwForm, (WWW www) =>
         {

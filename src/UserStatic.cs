@@ -50,11 +50,11 @@ public class UserStatic {
 			_characterPuzzle[MainResource._carProductNames[i]] = new bool[9];
 		}
 
-		string decA = PlayerPrefs.GetString("UserData", string.Empty);
-		if (decA == string.Empty)
+		string savedUserData = PlayerPrefs.GetString("UserData", string.Empty);
+		if (savedUserData == string.Empty)
 			return;
 
-		JSONNode record = JSON.Parse(JRHelper.Instance.DecodeBase64(JRHelper.Instance.Decrypt(decA)));
+		JSONNode record = JSON.Parse(JRHelper.Instance.DecodeBase64(JRHelper.Instance.Decrypt(savedUserData)));
 		Global._bestScore = record["BestScore"].AsInt;
 		Global._getCoin = record["Coin"].AsInt;
 		_isNotFirstTime = record["NotFirstTime"].AsInt == 1;
