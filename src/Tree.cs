@@ -364,26 +364,26 @@ public class Tree : MonoBehaviour {
                 // distance from the road.
                 if(d == 0)
                 {
-                    int y = 19;
+                    int x = 19;
                     if (_treePos == TreePos.Left)
                     {
-                        this.transform.DOMoveX(-y, 0);
+                        this.transform.DOMoveX(-x, 0);
                     }
                     else
                     {
-                        this.transform.DOMoveX(y, 0);
+                        this.transform.DOMoveX(x, 0);
                     }
                 }
                 else if(d == 1 || d == 2 || d == 4)
                 {
-                    int y = Random.Range(13, 16);
+                    int x = Random.Range(13, 16);
                     if (_treePos == TreePos.Left)
                     {
-                        this.transform.DOMoveX(-y, 0);
+                        this.transform.DOMoveX(-x, 0);
                     }
                     else
                     {
-                        this.transform.DOMoveX(y, 0);
+                        this.transform.DOMoveX(x, 0);
                     }
                 }
                 else if(d == 3)
@@ -448,38 +448,38 @@ public class Tree : MonoBehaviour {
                 // Models 5 to 7 keep the offset Init chose, 12 to 24 in this theme.
                 if(k == 2 || k == 3 || k == 4)
                 {
-                    int y = 12;
+                    int x = 12;
                     if (_treePos == TreePos.Left)
                     {
-                        this.transform.DOMoveX(-y, 0);
+                        this.transform.DOMoveX(-x, 0);
                     }
                     else
                     {
-                        this.transform.DOMoveX(y, 0);
+                        this.transform.DOMoveX(x, 0);
                     }
                 }
                 else if(k == 0)
                 {
-                    int y = 24;
+                    int x = 24;
                     if (_treePos == TreePos.Left)
                     {
-                        this.transform.DOMoveX(-y, 0);
+                        this.transform.DOMoveX(-x, 0);
                     }
                     else
                     {
-                        this.transform.DOMoveX(y, 0);
+                        this.transform.DOMoveX(x, 0);
                     }
                 }
                 else if(k == 1)
                 {
-                    int y = 36;
+                    int x = 36;
                     if (_treePos == TreePos.Left)
                     {
-                        this.transform.DOMoveX(-y, 0);
+                        this.transform.DOMoveX(-x, 0);
                     }
                     else
                     {
-                        this.transform.DOMoveX(y, 0);
+                        this.transform.DOMoveX(x, 0);
                     }
                 }
                 break;

@@ -36,10 +36,10 @@ public class Trees : MonoBehaviour
         // Interval = 2.25 / (speed / 20) / 10 * 4/9. At a combined speed of 20 that gives 0.225 *
         // 4/9 = 0.1 s. Doubling the speed halves the interval, which keeps the spacing between
         // pieces constant.
-        float _offset = (2.25f / ((Global.ScrollSpeed * Global._screenSpeed) / 20f)) / 10f;
-        _offset *= 4f / 9f;
+        float interval = (2.25f / ((Global.ScrollSpeed * Global._screenSpeed) / 20f)) / 10f;
+        interval *= 4f / 9f;
         
-        if (_dtsum > _offset)
+        if (_dtsum > interval)
         {
             _dtsum = 0f;
             
