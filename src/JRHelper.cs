@@ -460,11 +460,11 @@ public class JRHelper : MonoBehaviour
 
   public string ToRankString(int i)
   {
-    int ii = i % 10;
+    int lastDigit = i % 10;
     if (i % 100 >= 11 && i % 100 <= 13)
-      ii = 0;
+      lastDigit = 0;
 
-    switch (ii) {
+    switch (lastDigit) {
       case 1:
         return String.Format("{0}st", i);
 
