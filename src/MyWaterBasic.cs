@@ -19,8 +19,8 @@ public class MyWaterBasic : MonoBehaviour
 		// Offsets wrap at 10 to keep texture offsets small as time grows; only the w component
 		// speeds up with scroll speed.
 		float t = Time.time/20.0f;
-		Vector4 offsetClamped = waveSpeed * (t * waveScale);
-		Vector4 offset4 = new Vector4( Mathf.Repeat( offsetClamped.x, 10.0f), Mathf.Repeat( offsetClamped.y, 10.0f), Mathf.Repeat( offsetClamped.z, 10.0f), Mathf.Repeat( offsetClamped.w * Global.ScrollSpeed, 10.0f) );
-		mat.SetVector( "_WaveOffset", offset4 );
+		Vector4 offset4 = waveSpeed * (t * waveScale);
+		Vector4 offsetClamped = new Vector4( Mathf.Repeat( offset4.x, 10.0f), Mathf.Repeat( offset4.y, 10.0f), Mathf.Repeat( offset4.z, 10.0f), Mathf.Repeat( offset4.w * Global.ScrollSpeed, 10.0f) );
+		mat.SetVector( "_WaveOffset", offsetClamped );
 	}
 }
